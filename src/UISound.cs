@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class UISound : MonoBehaviour
+{
+    public void BtnSound_0()
+    {
+        // Effect 2 is the button click, also used by GachaSelectPopup; 7 is the gem box and 6 the
+        // gold box.
+        CEffectMgr.GetInst().Play(2);
+    }
+
+    public void GemBoxSound()
+    {
+        CEffectMgr.GetInst().Play(7);
+    }
+
+    public void GoldBoxSound()
+    {
+        CEffectMgr.GetInst().Play(6);
+    }
+}
