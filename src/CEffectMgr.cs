@@ -9,6 +9,11 @@ public class CEffectMgr
 {
     static CEffectMgr mpInstance;
 
+    public enum enSound_Effect
+    {
+        SE_UI = 2,
+    }
+
     CAudioBundle mpAudioBundle;
     List<AudioSource> mAudioArray;
 

@@ -1,11 +1,8 @@
 using System.Xml.Serialization;
 using UnityEngine;
-using TMPro;
 using System;
 using System.Security.Cryptography;
-using Unity.Collections.LowLevel.Unsafe;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 
 /// <summary>
 /// Serializable so it can be stored as part of the player's save data.

@@ -337,7 +337,7 @@ public class CTopUI : MonoBehaviour
     // 설정 Btn
     public void OnClickbtn_Setting()
     {
-        CEffectMgr.GetInst().Play(CEffectMgr.enSound_Effect.SE_UI);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         mpMainUI.mpPopup.Popup_Open(1);
         mpMainUI.mpPopup.mpBackGround[0].SetActive(true);
     }

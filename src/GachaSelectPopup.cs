@@ -1,5 +1,4 @@
 using UnityEngine;
-using SwipeDraw;
 using UnityEngine.UI;
 using DG.Tweening;
 

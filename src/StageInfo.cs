@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 using DG.Tweening;
 using System.Collections.Generic;
 

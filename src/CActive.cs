@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CActive : MonoBehaviour
+{
+    public virtual void Close()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,4 @@
+public enum ELayer
+{
+    UI = 5,
+}
