@@ -333,7 +333,9 @@ namespace UnityEngine
 
 		static bool Live(MonoBehaviour m) { return !m.mDestroyed && m.mEnabled && m.gameObject.activeInHierarchy; }
 
-		internal static IEnumerable<GameObject> AllObjects(bool tSceneOnly)
+		/// Every object in the scene, in hierarchy order.
+		public static List<GameObject> Objects() { return AllObjects(true); }
+		internal static List<GameObject> AllObjects(bool tSceneOnly)
 		{
 			var l = new List<GameObject>();
 			foreach (var r in sRoots.ToArray()) Walk(r, l);

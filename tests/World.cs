@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// A clean engine world with its own PlayerPrefs folder; the scene as the player builds it.
+public static class World
+{
+	public static void Fresh()
+	{
+		EngineHost.Reset();
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		EngineHost.CachePath = Path.Combine(EngineHost.DataPath, "cache");
+	}
+
+	/// Builds the scene again on the same PlayerPrefs, as a second start of the player does.
+	public static CMainScene Restart()
+	{
+		string tData = EngineHost.DataPath;
+		EngineHost.Reset();
+		EngineHost.DataPath = tData;
+		EngineHost.CachePath = Path.Combine(tData, "cache");
+		Player.Start();
+		EngineHost.Run(4);
+		return UnityEngine.Object.FindObjectOfType<CMainScene>();
+	}
+
+	public static CMainScene Start()
+	{
+		Fresh();
+		return Restart();
+	}
+
+	public static void Do(params string[] commands)
+	{
+		foreach (var c in commands) Player.Command(c);
+	}
+
+	public static CPlayerSaveData Save { get { return CPlayerDataMgr.GetInst().mPlayerSaveData; } }
+}
