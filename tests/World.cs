@@ -8,8 +8,12 @@ using Xunit;
 /// A clean engine world with its own PlayerPrefs folder; the scene as the player builds it.
 public static class World
 {
+	/// What the game printed (Debug.Log) since the world was made.
+	public static StringWriter Log = new StringWriter();
+
 	public static void Fresh()
 	{
+		Console.SetOut(Log = new StringWriter());
 		EngineHost.Reset();
 		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		EngineHost.CachePath = Path.Combine(EngineHost.DataPath, "cache");
@@ -37,6 +41,12 @@ public static class World
 	{
 		foreach (var c in commands) Player.Command(c);
 	}
+
+	public static GameObject Find(string path) { return Player.Find(path); }
+
+	public static T Get<T>(string path) { var g = Player.Find(path); Assert.True(g != null, "no active object at " + path); return g.GetComponent<T>(); }
+
+	public static string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
 
 	public static CPlayerSaveData Save { get { return CPlayerDataMgr.GetInst().mPlayerSaveData; } }
 }
