@@ -28,7 +28,6 @@ namespace SA.iOS.Foundation
 	{
 		static Dictionary<string, string> sStore = new Dictionary<string, string>();
 		static ISN_NSUbiquitousKeyValueStore() { EngineHost.Resetting += sStore.Clear; }
-		public static void SetString(string key, string val) { sStore[key] = val; }
 		public static ISN_NSKeyValueObject KeyValueStoreObjectForKey(string key) { return sStore.TryGetValue(key, out string v) ? new ISN_NSKeyValueObject(v) : null; }
 	}
 }
