@@ -58,8 +58,8 @@ public class BoxShopTests
 	[Fact]
 	public void PrizeSelectOpensTheGemBoxAndStaysAfterTheReveal()
 	{
-		Start(0, 130);
-		World.Do("click Bottom/Prize");
+		var main = Start(0, 130);
+		main.mpMainUI.mpBottom.OnClickbtn_GachaSelect();
 		Assert.Equal("100", World.Text("GachaSelectPopup(Clone)/GemBox"));
 		Assert.Equal("500", World.Text("GachaSelectPopup(Clone)/GoldBox"));
 		World.Do("click GachaSelectPopup(Clone)/GemBox");
@@ -165,7 +165,7 @@ public class BoxShopTests
 	public void ShopShowsTheStoreTableAndExchangesGemsForGold()
 	{
 		var main = Start(0, 15);
-		main.mpMainUI.mpBottom.OnClickbtn_Shop();
+		World.Do("click Bottom/Shop");
 		string[] count = { "1,000", "3,300", "6,000", "100", "330", "600" }, price = { "10", "30", "50", "$ 0.99", "$ 2.99", "$ 4.99" };
 		for (int i = 0; i < 6; i++)
 		{
@@ -194,7 +194,7 @@ public class BoxShopTests
 	public void BillingAnswersUnpaidUnlessATestApproves()
 	{
 		var main = Start(0, 0);
-		main.mpMainUI.mpBottom.OnClickbtn_Shop();
+		World.Do("click Bottom/Shop");
 		World.Do("click ShopPopup(Clone)/Gem1");
 		Assert.NotNull(World.Find("IAPBackGround"));
 		World.Do("wait 0.1", "click ShopPopup(Clone)/NoAds", "wait 0.1");
