@@ -1093,7 +1093,7 @@ public class CBall : MonoBehaviour
         // The booster counts up to mBoosterTime (1.5 time units). It then hides the effect and
         // resets the counter to 0. Collision handlers treat a counter of exactly 0 as "booster
         // over", so the reset here is what ends the booster.
-        if (mCurrnetBoosterTime < mBoosterTime)
+        if (mCurrnetBoosterTime < mBoosterTime && mpBooster_Fx.activeSelf)
         {
             mCurrnetBoosterTime += Time.deltaTime * _speed;
         }else
