@@ -227,6 +227,7 @@ public class CBall : MonoBehaviour
             mpInGame.Sky_Init();
             mpInGame.Block_Init();
             mpInGame.block_explosion_Init();
+            CPlayerDataMgr.GetInst().Player_Save();
         }
     }
     public void Char_rotator()

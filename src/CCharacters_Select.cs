@@ -195,6 +195,8 @@ using UnityEngine.UI;
 				mpTab[i].Close();
 			}			
 		}
+		mCurrentTab = mType;
+		mpSnapScrolling = mpTab[mType];
 		mpTab[mType].Change(mID);
 		mpTab[mType].SetChar_info(CPlayerDataMgr.GetInst().mPlayerSaveData.mSelectCharNum);
 	}

@@ -19,6 +19,7 @@ public class CMiddleUI : MonoBehaviour
     public void Create()
     {
         mpCharSelect.Create();
+        mpCharSelect.gameObject.SetActive(false);
     }
     public void OpenEvent()
     {
