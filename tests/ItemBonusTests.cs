@@ -22,6 +22,8 @@ public class ItemBonusTests
 		return Game;
 	}
 
+	static bool Broken(int i) { return !Game.mpCircleList[i].gameObject.activeSelf; }
+
 	static int FirstRing() { return Game.mpCircleList.FindIndex(c => c.gameObject.activeSelf); }
 
 	static int ItemRing() { return Game.mpCircleList.FindIndex(c => c.mEnable_Piece.Length > 0 && c.mEnable_Piece[0].gameObject.layer == 18); }
@@ -72,8 +74,6 @@ public class ItemBonusTests
 		World.Restart();
 		Assert.Equal(0, World.Save.mItemData.mShield);
 	}
-
-	static bool Broken(int i) { return !Game.mpCircleList[i].gameObject.activeSelf; }
 
 	[Fact]
 	public void TwoFailedRunsOnAStageBringTheBoosterItemAndLandingOnItBoosts()
