@@ -104,7 +104,7 @@ public static class Player
 			case "click":
 				var b = g.GetComponent<Button>();
 				if (b == null) Console.WriteLine(arg + " is not a button");
-				else if (!b.interactable) Console.WriteLine(arg + " is locked");
+				else if (!b.interactable || !b.enabled) Console.WriteLine(arg + " is locked");
 				else b.onClick.Invoke();
 				break;
 			case "toggle":
