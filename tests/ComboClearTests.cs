@@ -2,19 +2,10 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static World;
 
 public class ComboClearTests
 {
-	static CInGame Game { get { return UnityEngine.Object.FindObjectOfType<CInGame>(); } }
-
-	static bool Until(Func<bool> done, float seconds = 3)
-	{
-		for (float t = 0; t < seconds && !done(); t += 1 / 60f) EngineHost.Frame();
-		return done();
-	}
-
-	static bool Broken(int i) { return !Game.mpCircleList[i].gameObject.activeSelf; }
-
 	static float Bar() { return World.Get<Image>("Top/Fever/Bar").fillAmount; }
 
 	static bool Font(int x) { return World.Find("Char(Clone)/fx_font_" + x + "(Clone)") != null; }

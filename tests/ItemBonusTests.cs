@@ -1,17 +1,10 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class ItemBonusTests
 {
-	static CInGame Game { get { return UnityEngine.Object.FindObjectOfType<CInGame>(); } }
-
-	static bool Until(Func<bool> done, float seconds = 3)
-	{
-		for (float t = 0; t < seconds && !done(); t += 1 / 60f) EngineHost.Frame();
-		return done();
-	}
-
 	static CInGame Begin(Action<CPlayerSaveData> set)
 	{
 		World.Fresh();
@@ -21,8 +14,6 @@ public class ItemBonusTests
 		World.Restart();
 		return Game;
 	}
-
-	static bool Broken(int i) { return !Game.mpCircleList[i].gameObject.activeSelf; }
 
 	static int FirstRing() { return Game.mpCircleList.FindIndex(c => c.gameObject.activeSelf); }
 

@@ -3,19 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static World;
 
 public class PlayTests
 {
-	static CInGame Game { get { return UnityEngine.Object.FindObjectOfType<CInGame>(); } }
-
-	static bool Until(Func<bool> done, float seconds = 3)
-	{
-		for (float t = 0; t < seconds && !done(); t += 1 / 60f) EngineHost.Frame();
-		return done();
-	}
-
-	static bool Broken(int i) { return !Game.mpCircleList[i].gameObject.activeSelf; }
-
 	static float Fill(string path) { return World.Get<Image>(path).fillAmount; }
 
 	/// Stage 1 with that gold and best score: the run starts on ring 0, then a drag turns ring 1's plain piece under the ball.

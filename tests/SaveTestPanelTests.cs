@@ -1,11 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static World;
 
 public class SaveTestPanelTests
 {
-	static CInGame Game { get { return UnityEngine.Object.FindObjectOfType<CInGame>(); } }
-
 	static void Until(string path, float seconds)
 	{
 		for (float t = 0; t < seconds && World.Find(path) == null; t += 1 / 60f) EngineHost.Frame();

@@ -42,6 +42,17 @@ public static class World
 		foreach (var c in commands) Player.Command(c);
 	}
 
+	public static CInGame Game { get { return UnityEngine.Object.FindObjectOfType<CInGame>(); } }
+
+	/// Runs frames until done() holds or the seconds run out.
+	public static bool Until(Func<bool> done, float seconds = 3)
+	{
+		for (float t = 0; t < seconds && !done(); t += 1 / 60f) EngineHost.Frame();
+		return done();
+	}
+
+	public static bool Broken(int i) { return !Game.mpCircleList[i].gameObject.activeSelf; }
+
 	public static GameObject Find(string path) { return Player.Find(path); }
 
 	public static T Get<T>(string path) { var g = Player.Find(path); Assert.True(g != null, "no active object at " + path); return g.GetComponent<T>(); }
