@@ -30,6 +30,7 @@ public class SaveTestPanelTests
 	public void BoxSettingsAndAClearedStageSurviveARestart()
 	{
 		Begin(600);
+		Random.InitState(5);
 		World.Do("click Bottom/GoldBox", "click NoticePopup(Clone)/OK", "wait 5", "click GachaPopup(Clone)/OK");
 		World.Do("click Top/Menu/Setting", "click Menu/Sound", "click Menu/Vibration", "click SettingPopup(Clone)/Back", "wait 1");
 		string hero = World.Save.mHero;

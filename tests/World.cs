@@ -15,6 +15,7 @@ public static class World
 	{
 		Console.SetOut(Log = new StringWriter());
 		EngineHost.Reset();
+		UnityEngine.Random.InitState(1);
 		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		EngineHost.CachePath = Path.Combine(EngineHost.DataPath, "cache");
 	}
