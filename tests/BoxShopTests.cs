@@ -7,16 +7,10 @@ public class BoxShopTests
 {
 	static CMainScene Start(long gold, int gem, string heroes = "1-0")
 	{
-		World.Fresh();
-		CPlayerDataMgr.GetInst().Create();
-		World.Save.mGold = gold;
-		World.Save.mGem = gem;
-		World.Save.mHero = heroes;
-		CPlayerDataMgr.GetInst().Player_Save();
-		return World.Restart();
+		return World.StartWith(s => { s.mGold = gold; s.mGem = gem; s.mHero = heroes; });
 	}
 
-	static CPlayerSaveData Saved() { return JsonUtility.FromJson<CPlayerSaveData>(AES.Decrypt(PlayerPrefs.GetString("save"), CPlayerDataMgr.GetInst().Key)); }
+	static CPlayerSaveData Saved() { return World.Stored; }
 
 	static void Shows(string path, string en) { World.Do("wait 0.1"); Assert.Equal(LanguageHelper.GetLanguage(en), World.Text(path)); }
 

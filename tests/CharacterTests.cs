@@ -5,16 +5,9 @@ using Xunit;
 
 public class CharacterTests
 {
-	static CMainScene Start(Action<CPlayerSaveData> set)
-	{
-		World.Fresh();
-		CPlayerDataMgr.GetInst().Create();
-		set(World.Save);
-		CPlayerDataMgr.GetInst().Player_Save();
-		return World.Restart();
-	}
+	static CMainScene Start(Action<CPlayerSaveData> set) { return World.StartWith(set); }
 
-	static CPlayerSaveData Stored { get { return CPlayerDataMgr.GetInst().Player_Load(); } }
+	static CPlayerSaveData Stored { get { return World.Stored; } }
 
 	static bool On(string path) { return World.Find(path) != null; }
 

@@ -12,17 +12,15 @@ public class ComboClearTests
 
 	static CInGame StartAt(int stage, int max, int level, int combo, long score)
 	{
-		World.Fresh();
-		CPlayerDataMgr.GetInst().Create();
-		World.Save.mCurrentStage = stage;
-		World.Save.mMaxStage = max;
-		var c = World.Save.mpClearInfo;
-		c.mIsClearData = level >= 0;
-		c.Fever_Level = level;
-		c.Combo = combo;
-		c.Score = score;
-		CPlayerDataMgr.GetInst().Player_Save();
-		World.Restart();
+		World.StartWith(s =>
+		{
+			s.mCurrentStage = stage;
+			s.mMaxStage = max;
+			s.mpClearInfo.mIsClearData = level >= 0;
+			s.mpClearInfo.Fever_Level = level;
+			s.mpClearInfo.Combo = combo;
+			s.mpClearInfo.Score = score;
+		});
 		return Game;
 	}
 

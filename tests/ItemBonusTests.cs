@@ -7,11 +7,7 @@ public class ItemBonusTests
 {
 	static CInGame Begin(Action<CPlayerSaveData> set)
 	{
-		World.Fresh();
-		CPlayerDataMgr.GetInst().Create();
-		set(World.Save);
-		CPlayerDataMgr.GetInst().Player_Save();
-		World.Restart();
+		World.StartWith(set);
 		return Game;
 	}
 

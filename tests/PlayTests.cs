@@ -12,12 +12,7 @@ public class PlayTests
 	/// Stage 1 with that gold and best score: the run starts on ring 0, then a drag turns ring 1's plain piece under the ball.
 	static CInGame Die(int gold, long best)
 	{
-		World.Fresh();
-		CPlayerDataMgr.GetInst().Create();
-		World.Save.mGold = gold;
-		World.Save.mBestScore = best;
-		CPlayerDataMgr.GetInst().Player_Save();
-		World.Restart();
+		World.StartWith(s => { s.mGold = gold; s.mBestScore = best; });
 		World.Do("drag 306");
 		Assert.True(Until(() => Game.mpBall.mIsStart));
 		World.Do("drag 306");

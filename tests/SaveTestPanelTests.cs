@@ -13,12 +13,7 @@ public class SaveTestPanelTests
 
 	static void Begin(int gold, int stage = 1)
 	{
-		World.Fresh();
-		CPlayerDataMgr.GetInst().Create();
-		World.Save.mGold = gold;
-		World.Save.mCurrentStage = World.Save.mMaxStage = stage;
-		CPlayerDataMgr.GetInst().Player_Save();
-		World.Restart();
+		World.StartWith(s => { s.mGold = gold; s.mCurrentStage = s.mMaxStage = stage; });
 	}
 
 	static string Rating(int level, int stage)

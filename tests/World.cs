@@ -32,6 +32,19 @@ public static class World
 		return UnityEngine.Object.FindObjectOfType<CMainScene>();
 	}
 
+	/// A fresh world whose save is first changed by set, then the scene as the player builds it.
+	public static CMainScene StartWith(Action<CPlayerSaveData> set)
+	{
+		Fresh();
+		CPlayerDataMgr.GetInst().Create();
+		set(Save);
+		CPlayerDataMgr.GetInst().Player_Save();
+		return Restart();
+	}
+
+	/// The save as stored in PlayerPrefs, read back the game's way.
+	public static CPlayerSaveData Stored { get { return CPlayerDataMgr.GetInst().Player_Load(); } }
+
 	public static CMainScene Start()
 	{
 		Fresh();
