@@ -37,7 +37,7 @@ namespace UnityEngine
 		}
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (var g in EngineHost.AllObjects(true)) { if (!g.activeInHierarchy) continue; foreach (var c in g.mComponents) if (c is T t) return t; }
+			foreach (var g in EngineHost.Objects()) { if (!g.activeInHierarchy) continue; foreach (var c in g.mComponents) if (c is T t) return t; }
 			return null;
 		}
 	}
@@ -334,8 +334,7 @@ namespace UnityEngine
 		static bool Live(MonoBehaviour m) { return !m.mDestroyed && m.mEnabled && m.gameObject.activeInHierarchy; }
 
 		/// Every object in the scene, in hierarchy order.
-		public static List<GameObject> Objects() { return AllObjects(true); }
-		internal static List<GameObject> AllObjects(bool tSceneOnly)
+		public static List<GameObject> Objects()
 		{
 			var l = new List<GameObject>();
 			foreach (var r in sRoots.ToArray()) Walk(r, l);
@@ -346,7 +345,7 @@ namespace UnityEngine
 		static List<MonoBehaviour> Behaviours()
 		{
 			var l = new List<MonoBehaviour>();
-			foreach (var g in AllObjects(true)) if (g.activeInHierarchy) foreach (var c in g.mComponents) if (c is MonoBehaviour m && m.mEnabled) l.Add(m);
+			foreach (var g in Objects()) if (g.activeInHierarchy) foreach (var c in g.mComponents) if (c is MonoBehaviour m && m.mEnabled) l.Add(m);
 			return l;
 		}
 

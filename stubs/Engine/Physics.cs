@@ -19,7 +19,6 @@ namespace UnityEngine
 		/// Closest point on the collider's surface or inside it, in world space.
 		internal virtual Vector3 Closest(Vector3 p) { return transform.position; }
 		internal virtual float Radius { get { return 0; } }
-		internal virtual Vector3[] Axis() { return null; }
 	}
 
 	public class BoxCollider : Collider
@@ -82,7 +81,7 @@ namespace UnityEngine
 
 		static IEnumerable<Collider> Colliders()
 		{
-			foreach (var g in EngineHost.AllObjects(true)) if (g.activeInHierarchy) foreach (var c in g.mComponents) if (c is Collider k && k.enabled) yield return k;
+			foreach (var g in EngineHost.Objects()) if (g.activeInHierarchy) foreach (var c in g.mComponents) if (c is Collider k && k.enabled) yield return k;
 		}
 
 		internal static void Step()

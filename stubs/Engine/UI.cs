@@ -139,7 +139,7 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current
 		{
-			get { foreach (var g in EngineHost.AllObjects(true)) if (g.activeInHierarchy) { var e = g.GetComponent<EventSystem>(); if (e != null && e.enabled) return e; } return null; }
+			get { foreach (var g in EngineHost.Objects()) if (g.activeInHierarchy) { var e = g.GetComponent<EventSystem>(); if (e != null && e.enabled) return e; } return null; }
 		}
 		/// There is no layout here, so nothing is ever under the pointer.
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { }
