@@ -85,17 +85,27 @@ public static class Player
 		EngineHost.Frame();
 	}
 
-	/// Runs one command line; false on quit.
+	/// Runs one command line; false on quit. A bad or missing value says why in one line.
 	public static bool Command(string line)
+	{
+		try { return Run(line); }
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		{
+			Console.WriteLine("cannot run '" + line.Trim() + "': " + (e is ArgumentNullException || e is IndexOutOfRangeException ? "a value is missing" : e.Message));
+			return true;
+		}
+	}
+
+	static bool Run(string line)
 	{
 		line = line.Split('#')[0].Trim();
 		if (line.Length == 0) return true;
 		var w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 		string arg = w.Length > 1 ? w[1] : null;
 		GameObject g = null;
-		if (arg != null && new[] { "click", "toggle", "type", "scroll" }.Contains(w[0]) && (g = Find(arg)) == null)
+		if (new[] { "click", "toggle", "type", "scroll" }.Contains(w[0]) && (arg == null || (g = Find(arg)) == null))
 		{
-			Console.WriteLine("no active object at " + arg);
+			Console.WriteLine(arg == null ? w[0] + " needs a PATH" : "no active object at " + arg);
 			return true;
 		}
 		switch (w[0])
@@ -131,8 +141,8 @@ public static class Player
 				var trigger = g.GetComponent<EventTrigger>();
 				var rect = g.GetComponentInParent<ScrollRect>();
 				if (trigger == null || rect == null || rect.content == null) { Console.WriteLine(arg + " is not a scroll view's content"); break; }
-				trigger.BeginDrag.Invoke();
 				float step = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture) / 10;
+				trigger.BeginDrag.Invoke();
 				for (int i = 0; i < 10; i++) { rect.content.anchoredPosition += new Vector2(step, 0); EngineHost.Frame(); }
 				trigger.EndDrag.Invoke();
 				break;

@@ -15,7 +15,7 @@ public static class UnityProxy
 
     /// <summary>
     /// Logs the tree, one line per object: its name, (off) when inactive (children then left out),
-    /// its Y turn, a Text's text, (locked) for a Selectable that is not interactable, a Toggle's state.
+    /// its Y turn, a Text's or an InputField's text, (locked) for a Selectable that is not interactable, a Toggle's state.
     /// </summary>
     public static void DumpTree(GameObject root)
     {
@@ -38,9 +38,10 @@ public static class UnityProxy
             sb.Append(" yaw=").Append(yaw.ToString("0.#"));
         }
         Text text = t.GetComponent<Text>();
-        if (text != null)
+        InputField field = t.GetComponent<InputField>();
+        if (text != null || field != null)
         {
-            sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+            sb.Append(" \"").Append((text != null ? text.text : field.text).Replace("\n", "\\n")).Append('"');
         }
         Selectable sel = t.GetComponent<Selectable>();
         if (sel != null && !sel.interactable)

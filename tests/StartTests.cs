@@ -32,4 +32,18 @@ public class StartTests
 		Assert.NotNull(World.Get<LanguageExtTextUGUI>("Top/Menu/Setting"));
 		Assert.Equal(LanguageHelper.GetLanguage("Setting"), World.Text("Top/Menu/Setting"));
 	}
+
+	[Fact]
+	public void AMistypedCommandSaysWhyAndTheNextLinesRunAndShowPrintsTheFields()
+	{
+		World.Start();
+		World.Do("wait 1s", "key escape", "click", "drag", "type Test/Speed 2.5", "show Test");
+		string log = World.Log.ToString();
+		Assert.Contains("cannot run 'wait 1s': The input string '1s' was not in a correct format.", log);
+		Assert.Contains("cannot run 'key escape': Requested value 'escape' was not found.", log);
+		Assert.Contains("click needs a PATH", log);
+		Assert.Contains("cannot run 'drag': a value is missing", log);
+		Assert.Contains("  Speed \"2.5\"\n", log);
+		Assert.Contains("  Jump \"10\"\n", log);
+	}
 }
