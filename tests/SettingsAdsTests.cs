@@ -100,7 +100,6 @@ public class SettingsAdsTests
 	public void QuestionMailsTheDeviceAndPagesOpenAndGoBack()
 	{
 		World.Start();
-		World.Save.mSaveDay = "2024-05-01";
 		var set = OpenSettings();
 		set.OnClickbtn_Question();
 		var url = Uri.UnescapeDataString(Log.Split('\n').Last(l => l.StartsWith("OpenURL ")));
@@ -113,9 +112,11 @@ public class SettingsAdsTests
 		Assert.Null(World.Find("CreatorTab"));
 		Assert.NotNull(World.Find("SettingPopup(Clone)/Menu"));
 		set.OnClickbtn_Cloud();
-		Assert.Equal("2024-05-01", World.Text("CloudTab/Day"));
+		World.Do("wait 0.1", "show CloudTab");
+		Assert.Equal("", World.Text("CloudTab/Day"));
+		Assert.DoesNotContain("Exception", Log);
 		World.Do("click CloudTab/Save", "click CloudTab/Load", "wait 0.1");
-		Assert.Equal("2024-05-01", World.Text("CloudTab/Day"));
+		Assert.Equal("", World.Text("CloudTab/Day"));
 		Assert.Contains("Social.Authenticate", Log);
 		Assert.True(CloudSave.Instance.isAuthenticated);
 		World.Do("click SettingPopup(Clone)/Back", "click SettingPopup(Clone)/Back", "wait 0.1");

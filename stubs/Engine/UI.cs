@@ -72,7 +72,9 @@ namespace UnityEngine.UI
 
 	public class Text : MaskableGraphic
 	{
-		public string text = "";
+		string mText = "";
+		/// The engine stores an empty string for null.
+		public string text { get { return mText; } set { mText = value ?? ""; } }
 		public Font font;
 		public int fontSize = 14;
 	}
