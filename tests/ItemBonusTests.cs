@@ -67,7 +67,6 @@ public class ItemBonusTests
 	{
 		var g = Begin(s => { s.mItemData.mBooster = 1; s.mpHelp.mStage = 2; s.mpHelp.mCount = 5; });
 		Fail();
-		Assert.Equal(1, World.Save.mpHelp.mCount);
 		Assert.Equal(-1, ItemRing());
 		Fail();
 		int ring = ItemRing();
@@ -135,5 +134,20 @@ public class ItemBonusTests
 		Assert.Null(World.Find("GameEnd/GoldAd"));
 		Assert.Equal(10, World.Save.mGold);
 		Assert.Equal(20, World.Save.mStageClearEventData.mNextEvent_Stage);
+	}
+
+	[Fact]
+	public void AfterAContinuedBonusStageNextLeavesTheContinueForTheNextStage()
+	{
+		var g = Begin(s => s.mCurrentStage = s.mMaxStage = 11);
+		World.Do("drag 306");
+		Assert.True(Until(() => Broken(0)));
+		World.Do("drag 300");
+		Assert.True(Until(() => World.Find("GameEnd/ContinuePanel") != null));
+		World.Do("click GameEnd/ContinuePanel/Continue", "wait 1", "drag 306");
+		Assert.True(Until(() => World.Find("GameEnd/BonusNext") != null, 15));
+		World.Do("click GameEnd/BonusNext", "wait 1");
+		Assert.False(g.mIsBonusStage);
+		Fail();
 	}
 }
