@@ -215,6 +215,7 @@ public class CBottomUI : MonoBehaviour, IUpdateable
 					this.mpMainUI.mpInGame.misItemActive.mBooster = true;
 					this.mpBoosterbtn_text.text = "부스터 ON";
 				}
+				this.mpMainUI.mpTopUI.SetBooster();
 				break;
 			case 1:
 				if (this.mpMainUI.mpInGame.misItemActive.mShield)

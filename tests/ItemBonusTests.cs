@@ -82,9 +82,10 @@ public class ItemBonusTests
 	public void TheBoosterButtonBoostsTheBallMidRun()
 	{
 		var g = Begin(s => s.mItemData.mBooster = 2);
-		World.Do("drag 306");
+		Assert.Null(World.Find("Top/Booster"));
+		World.Do("click Test/Booster", "drag 306");
 		Assert.True(Until(() => Broken(0)));
-		UnityEngine.Object.FindObjectOfType<CMainUI>().OnClickbtn_Booster();
+		World.Do("click Top/Booster");
 		Boost(1);
 		Assert.True(Until(() => g.mpBall.mIsStart, 2));
 	}
