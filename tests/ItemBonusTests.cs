@@ -24,6 +24,17 @@ public class ItemBonusTests
 		World.Do("click GameEnd/ContinuePanel/Skip", "click GameEnd/Replay");
 	}
 
+	/// Stage 11 is a bonus stage on a new save: one piece breaks, then the ball dies on a plain one.
+	static CInGame DieOnTheBonusStage()
+	{
+		var g = Begin(s => s.mCurrentStage = s.mMaxStage = 11);
+		World.Do("drag 306");
+		Assert.True(Until(() => Broken(0)));
+		World.Do("drag 300");
+		Assert.True(Until(() => World.Find("GameEnd/ContinuePanel") != null));
+		return g;
+	}
+
 	/// The ball climbs 3, spends a booster and smashes rings until the booster's time is up.
 	static void Boost(int left)
 	{
@@ -123,11 +134,7 @@ public class ItemBonusTests
 	[Fact]
 	public void DeathOnTheBonusStageEndsItWithItsGoldAndNoReplay()
 	{
-		var g = Begin(s => s.mCurrentStage = s.mMaxStage = 11);
-		World.Do("drag 306");
-		Assert.True(Until(() => Broken(0)));
-		World.Do("drag 300");
-		Assert.True(Until(() => World.Find("GameEnd/ContinuePanel") != null));
+		DieOnTheBonusStage();
 		World.Do("click GameEnd/ContinuePanel/Skip");
 		Assert.Equal("10", World.Text("GameEnd/BonusClear/Gold"));
 		Assert.NotNull(World.Find("GameEnd/BonusNext"));
@@ -140,11 +147,7 @@ public class ItemBonusTests
 	[Fact]
 	public void AfterAContinuedBonusStageNextLeavesTheContinueForTheNextStage()
 	{
-		var g = Begin(s => s.mCurrentStage = s.mMaxStage = 11);
-		World.Do("drag 306");
-		Assert.True(Until(() => Broken(0)));
-		World.Do("drag 300");
-		Assert.True(Until(() => World.Find("GameEnd/ContinuePanel") != null));
+		var g = DieOnTheBonusStage();
 		World.Do("click GameEnd/ContinuePanel/Continue", "wait 1", "drag 306");
 		Assert.True(Until(() => World.Find("GameEnd/BonusNext") != null, 15));
 		World.Do("click GameEnd/BonusNext", "wait 1");
