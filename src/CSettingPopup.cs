@@ -266,10 +266,10 @@ public class CSettingPopup : CMold
 		UnityProxy.SetGameObjectActive(base.gameObject, "Menu/Question", false);
 		UnityProxy.SetGameObjectActive(base.gameObject, "Menu/Creator", false);
 		UnityProxy.SetGameObjectActive(base.gameObject, "Menu/Cloud", false);
-		// Shifts the vibration toggle row 60 units right and the sound row 60 left, as the
-		// sub-menu buttons above are hidden.
-		UnityProxy.SetGameObjectLocalMoveTo(mpVibration[0].transform.parent.gameObject, null, mpVibration[0].transform.parent.localPosition.x + 60f, 60f, 0f);
-		UnityProxy.SetGameObjectLocalMoveTo(mpSound[0].transform.parent.gameObject, null, mpSound[0].transform.parent.localPosition.x - 60f, 60f, 0f);
+		// Puts the vibration toggle row 60 units right and the sound row 60 left, as the
+		// sub-menu buttons above are hidden; the same places on every open.
+		UnityProxy.SetGameObjectLocalMoveTo(mpVibration[0].transform.parent.gameObject, null, 60f, 60f, 0f);
+		UnityProxy.SetGameObjectLocalMoveTo(mpSound[0].transform.parent.gameObject, null, -60f, 60f, 0f);
 		UnityProxy.DumpTree(base.gameObject);
 		// Sub-menu buttons are hidden before the base open so the popup never shows them.
 		base.Open();

@@ -41,11 +41,12 @@ public class CShopPopup : CMold
 				mpCount[item.Key - 3001].text = ((int)item.Value["Count"]).ToString("#,##0");
 				if ((int)item.Value["PayType"] == 0)
 				{
-					// The table may hold Price as an int or a float, so the parse picks the
-					// matching cast; 0.99 shows "$ 0.99", 5 shows "$ 5".
+					// The table may hold Price as an int or a float; a whole price, even one
+					// stored as a float such as 5.0, shows from its parsed value: 0.99 shows
+					// "$ 0.99", 5 shows "$ 5".
 					if (int.TryParse(item.Value["Price"].ToString(), out Result))
 					{
-						mpPrice[item.Key - 3001].text = "$ " + ((int)item.Value["Price"]).ToString("0.##");
+						mpPrice[item.Key - 3001].text = "$ " + Result.ToString("0.##");
 					}
 					else
 					{

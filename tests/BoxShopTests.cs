@@ -167,6 +167,9 @@ public class BoxShopTests
 			Assert.Equal(count[i], World.Text(p + "/Count"));
 			Assert.Equal(price[i], World.Text(p + "/Price"));
 		}
+		CTable_LoadMgr.GetInst().mpStoreDic[3006]["Price"] = 5f;
+		main.mpMainUI.mpPopup.mpShopPopup.Create();
+		Assert.Equal("$ 5", World.Text("ShopPopup(Clone)/Gem3/Price"));
 		World.Do("click ShopPopup(Clone)/Gold1");
 		Shows("ExchangePopup(Clone)/Message", "Buy gold with gems?");
 		World.Do("click ExchangePopup(Clone)/OK");

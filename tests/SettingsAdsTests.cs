@@ -30,6 +30,8 @@ public class SettingsAdsTests
 		Assert.False(main.mpInGame.mIsGamePause);
 		OpenSettings();
 		Assert.Null(World.Find("SettingPopup(Clone)/Menu/Language"));
+		Assert.Equal(60f, World.Find("SettingPopup(Clone)/Menu/Vibration").transform.localPosition.x);
+		Assert.Equal(-60f, World.Find("SettingPopup(Clone)/Menu/Sound").transform.localPosition.x);
 	}
 
 	[Fact]
