@@ -38,8 +38,8 @@ public class CCooltime : MonoBehaviour
             _timer -= _updateFrequency;
             for (int i = 0; i < _updateable.Count; i++)
             {
-                // Passes only the last frame's delta, not the time since the previous call.
-                _updateable[i].OnUpdate(delta);
+                // Passes the period, the time since the previous call.
+                _updateable[i].OnUpdate(_updateFrequency);
             }
         }
     }

@@ -41,7 +41,7 @@ public class CMoveEnemy : MonoBehaviour
 
         // Orbits mpGobj at radius 0.4 in the XZ plane around this object's position while keeping
         // its own height.
-        mpGobj.transform.position = new Vector3(x, mpGobj.transform.position.y, z) + transform.position;
+        mpGobj.transform.position = new Vector3(x + transform.position.x, mpGobj.transform.position.y, z + transform.position.z);
     }
 
     public void Create()
