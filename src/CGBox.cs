@@ -345,8 +345,8 @@ public class CGBox : MonoBehaviour
         CloudSave.Instance.SaveToCloud(JsonUtility.ToJson(CPlayerDataMgr.GetInst().mPlayerSaveData));
     }
     /// <summary>
-    /// The flow mirrors GoldBox, but rates are scaled by 10 instead of 1000. A float rate like 0.05
-    /// becomes 0 weight after truncation and can never be drawn.
+    /// The flow mirrors GoldBox, with rates scaled by 1000 as there, so a float rate like 0.05
+    /// still weighs 50.
     /// </summary>
     public void GemBox()
     {
@@ -385,10 +385,10 @@ public class CGBox : MonoBehaviour
                 itemResult.Add(GemBoxItem[index1]);
 
             if (int.TryParse(CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"].ToString(), out index2))
-                mGemTotalPercent += (int)CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"] * 10;
+                mGemTotalPercent += (int)CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"] * 1000;
             else
             {
-                float percent = (float)CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"] * 10;
+                float percent = (float)CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"] * 1000;
                 mGemTotalPercent += (int)percent;
             }
 
@@ -402,10 +402,10 @@ public class CGBox : MonoBehaviour
         for (int i = 0; i < itemResult.Count; i++)
         {
             if (int.TryParse(CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"].ToString(), out index1))
-                number += (int)CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"] * 10;
+                number += (int)CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"] * 1000;
             else
             {
-                float percent = (float)CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"] * 10;
+                float percent = (float)CTable_LoadMgr.GetInst().mpItemDic[itemResult[i]]["Rate"] * 1000;
                 number += (int)percent;
             }
 

@@ -935,6 +935,10 @@ public class CInGame : MonoBehaviour {
 
     public bool SetBestScore() {
 
+        if (CPlayerDataMgr.GetInst().mPlayerSaveData.mBestCombo < mBestCombo) {
+            CPlayerDataMgr.GetInst().mPlayerSaveData.mBestCombo = mBestCombo;
+            mpMainUI.mpTopUI.SetBest();
+        }
         //현재 점수가 최고 점수보다 높을 경우
         if (CPlayerDataMgr.GetInst().mPlayerSaveData.mBestScore < mScore) {
             CPlayerDataMgr.GetInst().mPlayerSaveData.mBestScore = mScore;
@@ -943,11 +947,6 @@ public class CInGame : MonoBehaviour {
             return true;
         }
         else {
-
-            if (CPlayerDataMgr.GetInst().mPlayerSaveData.mBestCombo < mBestCombo) {
-                CPlayerDataMgr.GetInst().mPlayerSaveData.mBestCombo = mBestCombo;
-                mpMainUI.mpTopUI.SetBest();
-            }
             return false;
         }
     }

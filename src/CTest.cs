@@ -74,6 +74,7 @@ public class CTest : MonoBehaviour
     // 레벨, 스테이지 변경
     public void OnClickbtn_StageChange()
     {
+        bool tIsChanged = false;
         // 맵 테스트 모드 일때
         if(mpInGame.mIsMapTest)
         {
@@ -87,7 +88,7 @@ public class CTest : MonoBehaviour
                     // stage.
                     mpInGame.mLevel = int.Parse(mpLevel.text);
                     CPlayerDataMgr.GetInst().mPlayerSaveData.mCurrentStage = int.Parse(mpStage.text);
-                    Set_Togg();
+                    tIsChanged = true;
                 }
             }
         }
@@ -99,15 +100,20 @@ public class CTest : MonoBehaviour
                 // This branch checks only the level resource; the stage number is taken as typed.
                 mpInGame.mLevel = int.Parse(mpLevel.text);
                 CPlayerDataMgr.GetInst().mPlayerSaveData.mCurrentStage = int.Parse(mpStage.text);
-                Set_Togg();
+                tIsChanged = true;
             }
         }
 
         // 테스트이기 때문에 현재 있는 스테이지 정보로 새로 로드
         mpInGame.DataLoad();
         mpInGame.Init();
-        // Ratings are stored per level, so reload them in case mLevel changed.
+        // Ratings are stored per level, so reload them in case mLevel changed, and only then set
+        // the toggles of a changed stage from them.
         StageInfoLoad();
+        if (tIsChanged)
+        {
+            Set_Togg();
+        }
     }
 
     /// <summary>

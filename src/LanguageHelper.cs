@@ -121,11 +121,13 @@ public class LanguageHelper
                 replacement = new List<string>();
                 for (int i = 0; i < matches.Count; i++)
                 {
-                    // Replace swaps every copy of the value at once. The list keeps one entry per
-                    // match, so list index i always lines up with placeholder {i}.
-                    _result = _result.Replace(matches[i].Value, "{rep}");
+                    // The list keeps one entry per match, so list index i always lines up with
+                    // placeholder {i}.
                     replacement.Add(matches[i].Value);
                 }
+                // Each match is swapped where it stands, so a short number never cuts into a
+                // longer one.
+                _result = reg.Replace(_result, "{rep}");
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 int ind = 0;
                 int tmp;
