@@ -11,7 +11,7 @@ public class CGetPopup : CMold
     public override void Open()
     {
         // Text components are handed to the language helper before the notice string is set.
-        List<Text> texts = base.gameObject.FindComponents<Text>();
+        List<Text> texts = gameObject.FindComponents<Text>();
         LanguageHelper.AddonTMPUGUI(texts);
 
         // String 4037 is looked up by the player's saved language column.

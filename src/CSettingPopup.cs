@@ -262,15 +262,15 @@ public class CSettingPopup : CMold
 
 	public override void Open()
 	{
-		UnityProxy.SetGameObjectActive(base.gameObject, "Menu/Language", false);
-		UnityProxy.SetGameObjectActive(base.gameObject, "Menu/Question", false);
-		UnityProxy.SetGameObjectActive(base.gameObject, "Menu/Creator", false);
-		UnityProxy.SetGameObjectActive(base.gameObject, "Menu/Cloud", false);
+		UnityProxy.SetGameObjectActive(gameObject, "Menu/Language", false);
+		UnityProxy.SetGameObjectActive(gameObject, "Menu/Question", false);
+		UnityProxy.SetGameObjectActive(gameObject, "Menu/Creator", false);
+		UnityProxy.SetGameObjectActive(gameObject, "Menu/Cloud", false);
 		// Puts the vibration toggle row 60 units right and the sound row 60 left, as the
 		// sub-menu buttons above are hidden; the same places on every open.
 		UnityProxy.SetGameObjectLocalMoveTo(mpVibration[0].transform.parent.gameObject, null, 60f, 60f, 0f);
 		UnityProxy.SetGameObjectLocalMoveTo(mpSound[0].transform.parent.gameObject, null, -60f, 60f, 0f);
-		UnityProxy.DumpTree(base.gameObject);
+		UnityProxy.DumpTree(gameObject);
 		// Sub-menu buttons are hidden before the base open so the popup never shows them.
 		base.Open();
 		Ani_Open();

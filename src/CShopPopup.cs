@@ -32,7 +32,7 @@ public class CShopPopup : CMold
 	/// </summary>
 	public void Create()
 	{
-		List<Text> get_text = UnityProxy.FindComponents<Text>(base.gameObject);
+		List<Text> get_text = UnityProxy.FindComponents<Text>(gameObject);
 		LanguageHelper.AddonTMPUGUI(get_text);
 		foreach (KeyValuePair<int, Dictionary<string, object>> item in CTable_LoadMgr.GetInst().mpStoreDic)
 		{

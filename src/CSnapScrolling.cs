@@ -43,13 +43,13 @@ public class CSnapScrolling : MonoBehaviour
 
 	public void Close()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void Open()
 	{
 		PansPosChk();
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 	}
 
 	/// <summary>
@@ -66,7 +66,7 @@ public class CSnapScrolling : MonoBehaviour
 		{
 			if (i != 0)
 			{
-				float x = instPans[i - 1].transform.localPosition.x + panPrefab.GetComponent<RectTransform>().sizeDelta.x + (float)panOffset;
+				float x = instPans[i - 1].transform.localPosition.x + panPrefab.GetComponent<RectTransform>().sizeDelta.x + panOffset;
 				instPans[i].transform.localPosition = new Vector2(x, instPans[i].transform.localPosition.y);
 				// Stores the negated panel position: the content offset that centres that panel.
 				// Panel 0 keeps a zero offset, which assumes it sits at the origin.
@@ -199,20 +199,20 @@ public class CSnapScrolling : MonoBehaviour
 		{
 			return;
 		}
-		float num = float.MaxValue;
+		float minDistance = float.MaxValue;
 		for (int i = 0; i < instPans.Length; i++)
 		{
-			float num2 = Mathf.Abs(contentRect.anchoredPosition.x - pansPos[i].x);
-			if (num2 < num)
+			float distance = Mathf.Abs(contentRect.anchoredPosition.x - pansPos[i].x);
+			if (distance < minDistance)
 			{
-				num = num2;
+				minDistance = distance;
 				selectedPanID = i;
 			}
 			// Closer panels scale up, clamped between 0.7 and scaleOffset; at zero distance the
 			// division yields infinity, which clamps to scaleOffset.
-			float num3 = Mathf.Clamp(1f / (num2 / (float)panOffset) * scaleOffset, 0.7f, scaleOffset);
-			pansScale[i].x = Mathf.SmoothStep(instPans[i].transform.localScale.x, num3 + 0.3f, scaleSpeed * Time.fixedDeltaTime);
-			pansScale[i].y = Mathf.SmoothStep(instPans[i].transform.localScale.y, num3 + 0.3f, scaleSpeed * Time.fixedDeltaTime);
+			float scale = Mathf.Clamp(1f / (distance / panOffset) * scaleOffset, 0.7f, scaleOffset);
+			pansScale[i].x = Mathf.SmoothStep(instPans[i].transform.localScale.x, scale + 0.3f, scaleSpeed * Time.fixedDeltaTime);
+			pansScale[i].y = Mathf.SmoothStep(instPans[i].transform.localScale.y, scale + 0.3f, scaleSpeed * Time.fixedDeltaTime);
 			instPans[i].transform.localScale = pansScale[i];
 		}
 		// The info panel refreshes only when the centred character changes, not every physics

@@ -17,7 +17,7 @@ public class CStartScene : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		Transform tf = base.gameObject.transform.Find("PFGameTitle");
+		Transform tf = transform.Find("PFGameTitle");
 		Image img = tf.GetComponent<Image>();
 
 		if (img != null)
@@ -28,12 +28,11 @@ public class CStartScene : MonoBehaviour
 				if (tex != null)
 				{
 					tf.gameObject.SetActive(true);
-					Sprite val = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2(0.5f, 0.5f), 100f);
-					img.sprite = val;
+					img.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f), 100f);
 				}
 			});
 		}
-		UnityProxy.SetGameObjectActive(base.gameObject, "ci", false);
+		UnityProxy.SetGameObjectActive(gameObject, "ci", false);
 		StartCoroutine("Load");
 	}
 
@@ -50,6 +49,6 @@ public class CStartScene : MonoBehaviour
 	{
 		mpUnityAds.Initialize();
 		yield return new WaitForSeconds(3f);
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

@@ -95,7 +95,7 @@ public class CTest : MonoBehaviour
         else
         {
             // 인풋 필드 맵 레벨 리소스 확인
-            if ((bool)Resources.Load("Data/Stage/level" + mpLevel.text))
+            if (Resources.Load("Data/Stage/level" + mpLevel.text))
             {
                 // This branch checks only the level resource; the stage number is taken as typed.
                 mpInGame.mLevel = int.Parse(mpLevel.text);
