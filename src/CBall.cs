@@ -210,10 +210,7 @@ public class CBall : MonoBehaviour
     /// </summary>
     public float JumpCalculation(float tJump)
     {
-        float tCalculation = 0;
-        tCalculation = CPlayerDataMgr.GetInst().mpHeroDic[CPlayerDataMgr.GetInst().mPlayerSaveData.mSelectCharNum].mLevel * 0.1f;
-        float tResult = tCalculation + tJump;
-        return tResult;
+        return CPlayerDataMgr.GetInst().mpHeroDic[CPlayerDataMgr.GetInst().mPlayerSaveData.mSelectCharNum].mLevel * 0.1f + tJump;
     }
     public void Char_Change(int tIndex)
     {

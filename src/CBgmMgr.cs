@@ -35,8 +35,7 @@ public class CBgmMgr
 
 	public int GetCount()
 	{
-		int count = mAudioArray.Count;
-		return count;
+		return mAudioArray.Count;
 	}
 
 	public void SetAudioBundle(CAudioBundle tBundle)
@@ -49,8 +48,7 @@ public class CBgmMgr
 	public void Build()
 	{
 		int i = 0;
-		int mArrayNum = mpAudioBundle.mArray.Length;
-		for (i = 0; i < mArrayNum; i++)
+		for (i = 0; i < mpAudioBundle.mArray.Length; i++)
 		{
 			mAudioArray.Add(mpAudioBundle.mArray[i]);
 		}
@@ -62,8 +60,7 @@ public class CBgmMgr
 	/// </summary>
 	public void Play(int tIndex)
 	{
-		int mCount = mpAudioBundle.mArray.Length;
-		if (tIndex < mCount)
+		if (tIndex < mpAudioBundle.mArray.Length)
 		{
 			mAudioArray[tIndex].gameObject.SetActive(true);
 			mAudioArray[tIndex].Play();
@@ -72,8 +69,7 @@ public class CBgmMgr
 
 	public void Stop(int tIndex)
 	{
-		int mCount = mpAudioBundle.mArray.Length;
-		if (tIndex < mCount)
+		if (tIndex < mpAudioBundle.mArray.Length)
 		{
 			mAudioArray[tIndex].Stop();
 			mAudioArray[tIndex].gameObject.SetActive(false);
@@ -82,8 +78,7 @@ public class CBgmMgr
 
 	public void Pause(int tIndex)
 	{
-		int mCount = mpAudioBundle.mArray.Length;
-		if (tIndex < mCount)
+		if (tIndex < mpAudioBundle.mArray.Length)
 		{
 			mAudioArray[tIndex].Pause();
 		}
@@ -104,8 +99,7 @@ public class CBgmMgr
 		{
 			return isPlaying;
 		}
-		isPlaying = mAudioArray[tIndex].isPlaying;
-		return isPlaying;
+		return mAudioArray[tIndex].isPlaying;
 	}
 
 	/// <summary>
@@ -113,8 +107,7 @@ public class CBgmMgr
 	/// </summary>
 	public bool ChkSound()
 	{
-		bool mInfoOn = mAudioArray[0].mute;
-		return mInfoOn;
+		return mAudioArray[0].mute;
 	}
 
 	public void DoSoundOn()

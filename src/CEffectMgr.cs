@@ -101,8 +101,7 @@ public class CEffectMgr
     /// </summary>
     public bool ChkSound()
     {
-        var isMute = mAudioArray[0].mute;
-        return isMute;
+        return mAudioArray[0].mute;
     }
 
     /// <summary>

@@ -891,11 +891,7 @@ public class CInGame : MonoBehaviour {
     }
 
     public float GetGoldChk() {
-        float temp = 0;
-
-        temp = 2 + ((CPlayerDataMgr.GetInst().mPlayerSaveData.mCurrentStage / 10) * 0.1f); // 피버타임중이 아닐때
-
-        return temp;
+        return 2 + ((CPlayerDataMgr.GetInst().mPlayerSaveData.mCurrentStage / 10) * 0.1f); // 피버타임중이 아닐때
     }
 
     public void SetScore(bool tIsPerfect) {

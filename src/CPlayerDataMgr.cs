@@ -135,9 +135,7 @@ public class CPlayerDataMgr
 
     public string TabInfo_Load()
     {
-        string t = PlayerPrefs.GetString("TabInfo");
-       
-        return t;
+        return PlayerPrefs.GetString("TabInfo");
     }
 
     /// <summary>
@@ -281,7 +279,6 @@ public class CPlayerDataMgr
 
     public long GetCoin()
     {
-        long Coin = mPlayerSaveData.mGold;
-        return Coin;
+        return mPlayerSaveData.mGold;
     }
 }

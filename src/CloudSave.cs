@@ -68,7 +68,7 @@ public class CloudSave : MonoBehaviour
         }
         // A null array means nothing was stored in the cloud; otherwise the bytes are decoded as
         // UTF-8 and kept in loadedData.
-        string tLoadString = loadedData = BytesToString(cloudData);
+        loadedData = BytesToString(cloudData);
 
     }
 
@@ -103,12 +103,10 @@ public class CloudSave : MonoBehaviour
 
     private byte[] StringToBytes(string stringToConvert)
     {
-        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(stringToConvert);
-        return bytes;
+        return System.Text.Encoding.UTF8.GetBytes(stringToConvert);
     }
     private string BytesToString(byte[] bytes)
     {
-        string str = System.Text.Encoding.UTF8.GetString(bytes);
-        return str;
+        return System.Text.Encoding.UTF8.GetString(bytes);
     }
 }
