@@ -85,7 +85,7 @@ public class CBottomUI : MonoBehaviour, IUpdateable
 
 	public void OnClickbtn_Shop()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		this.mpMainUI.mpPopup.Popup_Open(0);
 		this.mpMainUI.mpPopup.mpBackGround[0].SetActive(true);
 	}
@@ -169,7 +169,7 @@ public class CBottomUI : MonoBehaviour, IUpdateable
 	{
 		if (!CPlayerDataMgr.GetInst().mPlayerSaveData.mIsAds)
 		{
-			this.mpMainUI.mpIAP.BuyCash(3007);
+			this.mpMainUI.mpIAP.BuyCash(CEnums.DB_ITEM_TYPE.IT_SHOP_IAP4);
 		}
 	}
 
@@ -256,14 +256,14 @@ public class CBottomUI : MonoBehaviour, IUpdateable
 
 	public void OnClickbtn_GachaSelect()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		this.mpMainUI.mpPopup.Popup_Open(4);
 		this.mpMainUI.mpPopup.mpBackGround[0].SetActive(true);
 	}
 
 	public void OnClickbtn_GoldBox()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		this.mpMainUI.mpPopup.mpNoticePopup.SetType(1);
 		this.mpMainUI.mpPopup.Popup_Open(3);
 		this.mpMainUI.mpPopup.mpBackGround[0].SetActive(true);
@@ -271,7 +271,7 @@ public class CBottomUI : MonoBehaviour, IUpdateable
 
 	public void OnClickbtn_GemBox()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		this.mpMainUI.mpPopup.mpNoticePopup.SetType(0);
 		this.mpMainUI.mpPopup.Popup_Open(3);
 		this.mpMainUI.mpPopup.mpBackGround[0].SetActive(true);

@@ -3,7 +3,7 @@ using UnityEngine;
     public class CCamera : MonoBehaviour
     {
         /// <summary>
-        /// Fixed offset that matches the Z used in Init.
+        /// The camera's fixed Z, also the one Init sets.
         /// </summary>
         private float CameraZ = -15.73f;
         public Transform target;
@@ -24,6 +24,6 @@ using UnityEngine;
 
         public void Init()
         {
-            transform.position = new Vector3(0f, 5.69f, -15.73f);
+            transform.position = new Vector3(0f, 5.69f, CameraZ);
         }       
     }

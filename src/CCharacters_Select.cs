@@ -38,7 +38,7 @@ using UnityEngine.UI;
 			}
 			else
 			{
-				CEffectMgr.GetInst().Play(2);
+				CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 				bool mBuy = false;
 				switch((int)CTable_LoadMgr.GetInst().mpHeroDic[this.mpSnapScrolling.instPans[this.mpSnapScrolling.selectedPanID].mID]["PayType"])
 				{

@@ -146,7 +146,7 @@ public class CGachaPopup : CMold
         if (mpPopup.mpMainUI.mpGameEndUI.gameObject.activeInHierarchy)
             mpPopup.mpMainUI.mpGameEndUI.Gacha_Chk();
 
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         if (!mpPopup.mpGachaSelectPopup.gameObject.activeInHierarchy)
             mpPopup.Popup_Close();
         else
@@ -172,7 +172,7 @@ public class CGachaPopup : CMold
         if (mpPopup.mpGachaSelectPopup.gameObject.activeInHierarchy)
             mpPopup.mpGachaSelectPopup.gameObject.SetActive(false);
 
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         mpPopup.Popup_Close();
         Init();
         if (mpPopup.mpMainUI.mpGameEndUI.gameObject.activeInHierarchy)

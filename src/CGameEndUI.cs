@@ -354,7 +354,7 @@ public class CGameEndUI : MonoBehaviour
     }
     public void OnClickbtn_Skip()
     {
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 
         if (mpMainUI.mpInGame.mIsBonusStage)
         {
@@ -412,7 +412,7 @@ public class CGameEndUI : MonoBehaviour
     public void OnClickbtn_BonusNext()
     {
         mpBonusClear.SetActive(false);
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         mpMainUI.mpMainScene.mpUnityAds.interstitial_Type = 0;
         mpMainUI.mpMainScene.mpUnityAds.ShowAd();
     }
@@ -540,7 +540,7 @@ public class CGameEndUI : MonoBehaviour
 
     public void Onclickbtn_Next()
     {
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         mpMainUI.mpMainScene.mpUnityAds.interstitial_Type = 0;
         mpMainUI.mpMainScene.mpUnityAds.ShowAd();
     }

@@ -479,7 +479,7 @@ public class CInGame : MonoBehaviour {
                 mpMainUI.mpExitPopup.Cancel();
             }
             else {
-                CEffectMgr.GetInst().Play(2);
+                CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
                 mpMainUI.mpExitPopup.Open();
             }
         }

@@ -46,7 +46,7 @@ public class CMiddleUI : MonoBehaviour
     }
     public void OnClickbtn_CharactesClose()
     {
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         if (mpCharSelect.gameObject.activeInHierarchy)
         {
             mpMainUI.mpBottom.Btn_Open(5);

@@ -37,7 +37,7 @@ public class CNoticePopup : CMold
     }
     public void OnClickbtn_Cancel()
     {
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         // The shared popup container stays open while the gacha select popup is showing.
         if (!mpPopup.mpGachaSelectPopup.gameObject.activeInHierarchy)
         {

@@ -57,7 +57,7 @@ public class CSettingPopup : CMold
 	/// </summary>
 	public void Close2()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		switch (mCurrentPage)
 		{
 		case 0:
@@ -87,7 +87,7 @@ public class CSettingPopup : CMold
 	/// </summary>
 	public void OnClickbtn_ChangeLanguage(int _Index)
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		switch (_Index)
 		{
 		case 0:
@@ -124,7 +124,7 @@ public class CSettingPopup : CMold
 
 	public void OnClickbtn_Language()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		mCurrentPage = 1;
 		mpLanguageTab.SetActive(true);
 		mpMenu.SetActive(false);
@@ -148,7 +148,7 @@ public class CSettingPopup : CMold
 
 	public void OnClickbtn_Creator()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		mCurrentPage = 2;
 		mpCreatorTab.SetActive(true);
 		mpMenu.SetActive(false);
@@ -156,7 +156,7 @@ public class CSettingPopup : CMold
 
 	public void OnClickbtn_Vibration()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		if (CPlayerDataMgr.GetInst().mPlayerSaveData.mIsVibration)
 		{
 			CPlayerDataMgr.GetInst().mPlayerSaveData.mIsVibration = false;
@@ -174,7 +174,7 @@ public class CSettingPopup : CMold
 
 	public void OnClickbtn_Cloud()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		mCurrentPage = 3;
 		// Shows the save day already stored, before any new cloud save.
 		mpDay.text = CPlayerDataMgr.GetInst().mPlayerSaveData.mSaveDay;
@@ -184,7 +184,7 @@ public class CSettingPopup : CMold
 
 	public void OnClickbtn_Cloud_Save()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		// Sends the whole save data as JSON; the day label is read right after the call.
 		CloudSave.Instance.SaveToCloud(JsonUtility.ToJson(CPlayerDataMgr.GetInst().mPlayerSaveData));
 		mpDay.text = CPlayerDataMgr.GetInst().mPlayerSaveData.mSaveDay;
@@ -192,7 +192,7 @@ public class CSettingPopup : CMold
 
 	public void OnClickbtn_Cloud_Load()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		CloudSave.Instance.LoadFromCloud(delegate(string dataToLoad)
 		{
 			// The downloaded JSON replaces the in-memory data, is written locally, then the main

@@ -38,7 +38,7 @@ public class CShopPopup : CMold
 		{
 			if ((int)item.Value["ShopType"] == 0)
 			{
-				mpCount[item.Key - 3001].text = ((int)item.Value["Count"]).ToString("#,##0");
+				mpCount[item.Key - CEnums.DB_ITEM_TYPE.IT_SHOP_TAB1].text = ((int)item.Value["Count"]).ToString("#,##0");
 				if ((int)item.Value["PayType"] == 0)
 				{
 					// The table may hold Price as an int or a float; a whole price, even one
@@ -46,18 +46,18 @@ public class CShopPopup : CMold
 					// "$ 0.99", 5 shows "$ 5".
 					if (int.TryParse(item.Value["Price"].ToString(), out Result))
 					{
-						mpPrice[item.Key - 3001].text = "$ " + Result.ToString("0.##");
+						mpPrice[item.Key - CEnums.DB_ITEM_TYPE.IT_SHOP_TAB1].text = "$ " + Result.ToString("0.##");
 					}
 					else
 					{
-						mpPrice[item.Key - 3001].text = "$ " + ((float)item.Value["Price"]).ToString("0.##");
+						mpPrice[item.Key - CEnums.DB_ITEM_TYPE.IT_SHOP_TAB1].text = "$ " + ((float)item.Value["Price"]).ToString("0.##");
 					}
 				}
 				else
 				{
 					// Non-zero pay types are in-game currency, shown with thousand separators and
 					// no dollar sign.
-					mpPrice[item.Key - 3001].text = ((int)item.Value["Price"]).ToString("#,##0");
+					mpPrice[item.Key - CEnums.DB_ITEM_TYPE.IT_SHOP_TAB1].text = ((int)item.Value["Price"]).ToString("#,##0");
 				}
 			}
 		}
@@ -103,7 +103,7 @@ public class CShopPopup : CMold
 
 	public void Ani_Close()
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		mpAnimator.SetTrigger("hide");
 	}
 

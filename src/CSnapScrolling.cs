@@ -116,7 +116,7 @@ public class CSnapScrolling : MonoBehaviour
 
 	public void SetChar_info(int tID)
 	{
-		CEffectMgr.GetInst().Play(2);
+		CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
 		if (CPlayerDataMgr.GetInst().FindHero(tID))
 		{
 			mpMiddleUI.mpCharSelect.mpValue.SetActive(false);

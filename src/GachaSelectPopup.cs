@@ -16,7 +16,7 @@ public class GachaSelectPopup : CMold
 
     public override void Open()
     {
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         // Texts are filled before base.Open and the "show" trigger, so the popup never appears
         // with stale values. Row 2001's price goes to the gem label and row 2002's to the gold
         // label.
@@ -38,7 +38,7 @@ public class GachaSelectPopup : CMold
     public void Cancel()
     {
         
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
         // Only plays the sound and the "hide" animation; this method does not call Close itself.
         mpAnimator.SetTrigger("hide");
     }

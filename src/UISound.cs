@@ -4,9 +4,9 @@ public class UISound : MonoBehaviour
 {
     public void BtnSound_0()
     {
-        // Effect 2 is the button click, also used by GachaSelectPopup; 7 is the gem box and 6 the
+        // SE_UI is the button click, also used by GachaSelectPopup; 7 is the gem box and 6 the
         // gold box.
-        CEffectMgr.GetInst().Play(2);
+        CEffectMgr.GetInst().Play((int)CEffectMgr.enSound_Effect.SE_UI);
     }
 
     public void GemBoxSound()
