@@ -1050,8 +1050,8 @@ public class CBall : MonoBehaviour
         // Per-frame jump height: h = -g*t*t/2 + v*t, measured from _posY, the y saved when this
         // jump started. With g = 20 and v = 10, the ball peaks at t = 0.5 with h = 2.5 and returns
         // to _posY at t = 1.0, after which h keeps falling until a collision restarts the jump.
-        float tScore = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * _jumpPower);
-        _transform.position = new Vector3(_transform.position.x, tScore + _posY, _transform.position.z);
+        float tHeight = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * _jumpPower);
+        _transform.position = new Vector3(_transform.position.x, tHeight + _posY, _transform.position.z);
         // _jumpTime moves by Time.deltaTime scaled by _speed. This runs from FixedUpdate, so
         // Time.deltaTime is the fixed step here. Raising _speed plays the whole arc faster without
         // changing its height.
@@ -1061,29 +1061,29 @@ public class CBall : MonoBehaviour
     {
         // The launch speed is _jumpPower times _SuperJump, so the peak height grows with the
         // square of _SuperJump. A multiplier of 2 gives four times the normal peak.
-        float tScore = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * (_jumpPower* _SuperJump ));
-        _transform.position = new Vector3(_transform.position.x, tScore + _posY, _transform.position.z);
+        float tHeight = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * (_jumpPower* _SuperJump ));
+        _transform.position = new Vector3(_transform.position.x, tHeight + _posY, _transform.position.z);
         _jumpTime += Time.deltaTime * _speed;
     }
 
     public void FeverJump_Event()
     {
-        float tScore = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * _FeverJumpPower);
-        _transform.position = new Vector3(_transform.position.x, tScore + _posY, _transform.position.z);
+        float tHeight = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * _FeverJumpPower);
+        _transform.position = new Vector3(_transform.position.x, tHeight + _posY, _transform.position.z);
         _jumpTime += Time.deltaTime * _speed;
     }
     public void CrushJump_Event()
     {
-        float tScore = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * _CrushJumpPower);
-        _transform.position = new Vector3(_transform.position.x, tScore + _posY, _transform.position.z);
+        float tHeight = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * _CrushJumpPower);
+        _transform.position = new Vector3(_transform.position.x, tHeight + _posY, _transform.position.z);
         _jumpTime += Time.deltaTime * _speed;
     }
     public void BonusJump_Event()
     {
         // There is no upward term, because the launch speed is a fixed -3. The ball only falls,
         // and it speeds up from the start.
-        float tScore = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * -3.0f);
-        _transform.position = new Vector3(_transform.position.x, tScore + _posY, _transform.position.z);
+        float tHeight = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * -3.0f);
+        _transform.position = new Vector3(_transform.position.x, tHeight + _posY, _transform.position.z);
         _jumpTime += Time.deltaTime * _speed;
     }
     public void Booster_Event()
@@ -1101,8 +1101,8 @@ public class CBall : MonoBehaviour
         }
         // The booster keeps the same parabola as the other jumps, using _BoosterPower as launch
         // speed. _jumpTime is zeroed on every piece hit through StartBooster.
-        float tScore = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * _BoosterPower);
-        _transform.position = new Vector3(_transform.position.x, tScore + _posY, _transform.position.z);
+        float tHeight = _jumpTime * _jumpTime * (-_gravity) / 2.0f + (_jumpTime * _BoosterPower);
+        _transform.position = new Vector3(_transform.position.x, tHeight + _posY, _transform.position.z);
         _jumpTime += Time.deltaTime * _speed;
     }
 
