@@ -126,7 +126,7 @@ public class CEnemy : MonoBehaviour
         mpGobj.mpEnemyObj.gameObject.SetActive(true);
     }
 
-    float fr = 0.4f;
+    float radius = 0.4f;
 
     public void Move()
     {

@@ -4,8 +4,8 @@ public class CMoveEnemy : MonoBehaviour
 {
     public bool mIsActive;
     public GameObject mpGobj ;
-    private float tl;
-    private float fr = 0.4f;
+    private float angle;
+    private float radius = 0.4f;
 
     private float deRad;//라디안변수
     private float sinValue;
@@ -27,17 +27,17 @@ public class CMoveEnemy : MonoBehaviour
     public void Event()
     {
         // The angle advances 50 degrees per second, so one lap takes 7.2 seconds.
-        tl += Time.deltaTime * 50;
+        angle += Time.deltaTime * 50;
 
-        deRad = tl * Mathf.Deg2Rad;
+        deRad = angle * Mathf.Deg2Rad;
         sinValue = Mathf.Sin(deRad);
         cosValue = Mathf.Cos(deRad);
 
         z = 0;
         x = 0;
 
-        z = sinValue * fr;
-        x = cosValue * fr;
+        z = sinValue * radius;
+        x = cosValue * radius;
 
         // Orbits mpGobj at radius 0.4 in the XZ plane around this object's position while keeping
         // its own height.
